@@ -2,7 +2,6 @@ using SolroRel.Command;
 using SolroRel.Command.Business;
 using SolroRel.Command.Concrete;
 using SolroRel.Configuration;
-using SolroRel.DiagramDesigner;
 using SolroRel.Log;
 using SolroRel.Maintenance.ViewModel;
 using SolroRel.Parameter;
