@@ -184,10 +184,8 @@ namespace SolroRel.Maintenance
             double s = 0;
             for (int i = 0; i < length; i++)
             {
-                // If either factor is 0^0, the whole term counts as 1 rather than its product
-                // value.
-                if ((arr1[i] != 0 || n1 != 0) && (arr2[i] != 0 || n2 != 0)) s = s + Math.Pow(arr1[i], n1) * Math.Pow(arr2[i], n2);
-                else s++;
+                // Math.Pow gives 0^0 = 1, so a point at x = 0 adds x^0·y = y.
+                s = s + Math.Pow(arr1[i], n1) * Math.Pow(arr2[i], n2);
             }
             return s;
         }
@@ -237,9 +235,8 @@ namespace SolroRel.Maintenance
                     }
                 }
             }
-            // With isIntercept set, row 0 has Guass[0,0]=0. Its division gives ±Infinity, which is
-            // reset to 0, or NaN if the numerator is also 0.
-            for (i = n - 1; i >= 0; i--)
+            // With isIntercept set, row 0 (Guass[0,0]=0) is not solved, so the constant stays 0.
+            for (i = n - 1; i >= (isIntercept ? 1 : 0); i--)
             {
                 d = 0;
                 for (j = i + 1; j < n; j++)

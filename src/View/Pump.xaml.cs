@@ -224,9 +224,9 @@ namespace SolroRel.Maintenance.View
         /// </summary>
         private void setClick(object sender, RoutedEventArgs e)
         {
-            // The pattern needs a digit, any one character, then at least one more digit, so a
-            // plain integer of one or two digits does not match and shifts the remaining values.
-            MatchCollection mc = Regex.Matches(_formulaStr, @"(\-?\d.\d+)");
+            // Each coefficient is written in the current culture's "0.0000" format, with any sign
+            // and any number of integer digits.
+            MatchCollection mc = Regex.Matches(_formulaStr, @"(\-?\d+[.,]\d+)");
             double a = 0, b = 0, c = 0;
             int idx = 0;
             if(mc.Count == 2)

@@ -22,6 +22,38 @@ namespace SolroRel.Maintenance.Tests
         }
 
         [Fact]
+        public void CalculateFormula_WithIntercept_KeepsConstantZero()
+        {
+            // The Pump tab's starting points: y = x through the origin.
+            double[] x = { 1, 5 };
+            double[] y = { 1, 5 };
+            double r2 = 0;
+
+            string formula = Formula.CalculateFormula(x, y, x.Length, 2, true, ref r2);
+
+            List<double> coefficients = Formula.GetExpressionValue(formula);
+            Assert.Equal(3, coefficients.Count);
+            Assert.Equal(0, coefficients[0], 4);
+            Assert.Equal(1, coefficients[1], 4);
+            Assert.Equal(0, coefficients[2]);
+            Assert.Equal(1, r2, 6);
+        }
+
+        [Fact]
+        public void CalculateFormula_PointAtZeroX_CountsItsY()
+        {
+            double[] x = { 0, 10, 20 };
+            double[] y = { 0.5, 10.4, 20.6 };
+            double r2 = 0;
+
+            string formula = Formula.CalculateFormula(x, y, x.Length, 1, false, ref r2);
+
+            List<double> coefficients = Formula.GetExpressionValue(formula);
+            Assert.Equal(1.005, coefficients[0], 4);
+            Assert.Equal(0.45, coefficients[1], 4);
+        }
+
+        [Fact]
         public void GetFormulaByTemp_ReadBackAndEvaluate()
         {
             // y = 0.5x² + 2x + 3, written lowest power first.
