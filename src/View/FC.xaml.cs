@@ -201,6 +201,9 @@ namespace SolroRel.Maintenance.View
                             else
                                 if (rackType == RackTypeEnum.Rack12_07)
                                     combo.SelectedIndex = 6;
+                                else
+                                    if (rackType == RackTypeEnum.Rack10_07)
+                                        combo.SelectedIndex = 7;
         }
 
         /// <summary>

@@ -311,8 +311,8 @@ namespace SolroRel.Maintenance.View
         }
 
         /// <summary>
-        /// Same single read as the worker does, run on the UI thread; the XAML has no button wired
-        /// to it.
+        /// Same single read as the worker does, run on the UI thread by the Read Current button; in
+        /// simulation, where the worker does not run, it is the only read.
         /// </summary>
         private void Button_Click(object sender, RoutedEventArgs e)
         {

@@ -88,15 +88,15 @@ namespace SolroRel.Maintenance.ViewModel
 
         private int rowCount = 9,columnCount=6;
         /// <summary>
-        /// The text must be at least three characters, such as "P1-A-3", or Substring throws. Any
-        /// prefix other than "P1-" is looked up in the P2 grid, and no match leaves that selection
-        /// null.
+        /// The text is read as a prefix of three characters and a position, such as "P1-A-3".
+        /// Shorter text, such as "" or "P0", selects nothing. Any prefix other than "P1-" is
+        /// looked up in the P2 grid, and no match leaves that selection null.
         /// </summary>
         public LoadNumberViewModel(string loadingNumberTxt)
         {
             SetLoadingNumber();
             //已选择的加载序号
-            string subStr = loadingNumberTxt.Substring(3);
+            string subStr = loadingNumberTxt.Length > 3 ? loadingNumberTxt.Substring(3) : string.Empty;
             if (loadingNumberTxt.StartsWith("P1-"))
             {
                 P1SelectedItem = Vms.FirstOrDefault(p => p.LoadingNumber == subStr.Trim());

@@ -62,5 +62,17 @@ namespace SolroRel.Maintenance.Tests
             model.P1SelectedItem = model.Vms[1];
             Assert.Null(model.P2SelectedItem);
         }
+
+        [Theory]
+        [InlineData("")]
+        [InlineData("P0")]
+        [InlineData("S0")]
+        public void LoadNumberViewModel_ShortTextSelectsNothing(string text)
+        {
+            LoadNumberViewModel model = new LoadNumberViewModel(text);
+
+            Assert.Null(model.P1SelectedItem);
+            Assert.Null(model.P2SelectedItem);
+        }
     }
 }
