@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows;
 using SolroRel.Command;
-using SolroRel.Maintenance;
 using SolroRel.Parameter;
 
 namespace SolroRel.Maintenance.Example
