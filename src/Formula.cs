@@ -252,10 +252,17 @@ namespace SolroRel.Maintenance
 
         /// <summary>
         /// The line is y=ax+b through (stx,sty)-(edx,edy). Substituting it into (x-cx)²+(y-cy)²=r²
-        /// gives Bx²-Cx+A=0. A vertical line (edx==stx) makes a infinite.
+        /// gives Bx²-Cx+A=0. A vertical line (edx==stx) has no slope and is solved for y instead.
         /// </summary>
         public static Point[] GetCrossPoint(int cx, int cy, int r, int stx, int sty, int edx, int edy)
         {
+            if (edx == stx)
+            {
+                double dy2 = (double)r * r - (double)(stx - cx) * (stx - cx);
+                if (dy2 < 0) return null;
+                double dy = Math.Sqrt(dy2);
+                return new Point[] { new Point(stx, (int)(cy + dy)), new Point(stx, (int)(cy - dy)) };
+            }
             //直线方程y=ax+b  
             double a = (double)(edy - sty) / (double)(edx - stx);
             double b = edy - a * edx;
@@ -308,7 +315,15 @@ namespace SolroRel.Maintenance
         public static Point[] GetEllipseCrossLine(double h, double k, double a, double b, double px1, double py1, double px2, double py2)
         {
             // The line is y=mx+n. Substituting it into the ellipse (x-h)²/a²+(y-k)²/b²=1,
-            // multiplied through by b², gives Ax²+Bx+C=0. The line must not be vertical.
+            // multiplied through by b², gives Ax²+Bx+C=0. A vertical line has no slope and is
+            // solved for y instead.
+            if (px2 == px1)
+            {
+                double t = 1 - (px1 - h) * (px1 - h) / (a * a);
+                if (t <= 0) return null;
+                double dy = b * Math.Sqrt(t);
+                return new Point[] { new Point((int)px1, (int)(k - dy)), new Point((int)px1, (int)(k + dy)) };
+            }
             double m = (py2 - py1) / (px2 - px1);
             double n = py2 - m * px2;
 

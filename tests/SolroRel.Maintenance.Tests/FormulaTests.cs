@@ -77,6 +77,8 @@ namespace SolroRel.Maintenance.Tests
 
             Assert.Equal(new[] { new Point(5, 0), new Point(-5, 0) }, points);
             Assert.Null(Formula.GetCrossPoint(0, 0, 5, -10, 6, 10, 6));
+            // A vertical line x = 3 crosses it at y = ±4.
+            Assert.Equal(new[] { new Point(3, 4), new Point(3, -4) }, Formula.GetCrossPoint(0, 0, 5, 3, -10, 3, 10));
         }
 
         [Fact]
@@ -87,6 +89,8 @@ namespace SolroRel.Maintenance.Tests
 
             Assert.Equal(new[] { new Point(-3, 0), new Point(5, 0) }, points);
             Assert.Null(Formula.GetEllipseCrossLine(1, 0, 4, 2, -10, 3, 10, 3));
+            // The vertical line x = 1 crosses it at y = -2 and 2.
+            Assert.Equal(new[] { new Point(1, -2), new Point(1, 2) }, Formula.GetEllipseCrossLine(1, 0, 4, 2, 1, -10, 1, 10));
         }
     }
 }
