@@ -21,6 +21,7 @@ namespace SolroRel.Maintenance.View
         private System.ComponentModel.BackgroundWorker _worker = new BackgroundWorker();
         private float injectorDuration = 0;
         private ushort rinseVolume = 0;
+        private bool systemConfigRead = false;
         public AutoInjector()
         {
             InitializeComponent();
@@ -33,17 +34,17 @@ namespace SolroRel.Maintenance.View
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            // If no autosampler business is registered, _driver stays null and the control stays
-            // visible. Every button handler then dereferences null.
+            // Without an autosampler business, or with one whose device is not a Leaps driver,
+            // the control is collapsed, so no button handler runs without a driver.
             if (SystemManager.GetInstance().BusinessDic.ContainsKey(BusinessRoleEnum.AutoInjectorBusiness))
             {
                 AutoInjectorBusiness b = SystemManager.GetInstance().BusinessDic[BusinessRoleEnum.AutoInjectorBusiness] as AutoInjectorBusiness;
                 _driver = b.Device as GarvodorLeaps.Leaps;
-                if (_driver == null)
-                {
-                    this.Visibility = Visibility.Collapsed;
-                    return;
-                }
+            }
+            if (_driver == null)
+            {
+                this.Visibility = Visibility.Collapsed;
+                return;
             }
 
             // These handlers are attached on each Loaded event. Loaded can fire again when the
@@ -68,13 +69,21 @@ namespace SolroRel.Maintenance.View
 
         private void writeInject_Click(object sender, RoutedEventArgs e)
         {
-            Inject();
+            // Text that is empty or names no enum member is reported and nothing is sent.
+            try
+            {
+                Inject();
+            }
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException || ex is ArgumentException)
+            {
+                MessageBox.Show(ex.Message, "提示信息");
+            }
         }
 
         private void Inject()
         {
-            // Enum.Parse throws on text that is not an enum member name or number, and the
-            // exception is raised inside a UI event handler.
+            // Enum.Parse throws on text that is not an enum member name or number. The click
+            // handlers that call this report it.
             InjectAction action = (InjectAction)Enum.Parse(typeof(InjectAction), actionTb.Text);
             Procedure procedureA = (Procedure)Enum.Parse(typeof(Procedure), procedure.Text);
             _driver.SetInject(new InjectItem()
@@ -98,14 +107,21 @@ namespace SolroRel.Maintenance.View
 
         private void writeWash_Click(object sender, RoutedEventArgs e)
         {
-            WashAction washAction = (WashAction)Enum.Parse(typeof(WashAction), washActionTb.Text);
-            _driver.SetWash(new WashItem()
+            try
             {
-                WashAction = washAction,
-                TargetTimes = Convert.ToByte(washTimesTb.Text),
-                CurrentTimes = Convert.ToByte(currentTimesTb.Text),
-                Interval = Convert.ToUInt16(intervalTb.Text)
-            });
+                WashAction washAction = (WashAction)Enum.Parse(typeof(WashAction), washActionTb.Text);
+                _driver.SetWash(new WashItem()
+                {
+                    WashAction = washAction,
+                    TargetTimes = Convert.ToByte(washTimesTb.Text),
+                    CurrentTimes = Convert.ToByte(currentTimesTb.Text),
+                    Interval = Convert.ToUInt16(intervalTb.Text)
+                });
+            }
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException || ex is ArgumentException)
+            {
+                MessageBox.Show(ex.Message, "提示信息");
+            }
         }
 
         private void moveOut_Click(object sender, RoutedEventArgs e)
@@ -145,10 +161,17 @@ namespace SolroRel.Maintenance.View
 
         private void writeInjectValve_Click(object sender, RoutedEventArgs e)
         {
-            MotorPos targetPos = (MotorPos)Enum.Parse(typeof(MotorPos), targetPosTb.Text);
-            // Only the target position comes from the UI. The remaining arguments are fixed, and
-            // the run state, direction and sensor values read into the form are never sent back.
-            _driver.SetInjectValve(targetPos, 0, 1, 2, false, false);
+            try
+            {
+                MotorPos targetPos = (MotorPos)Enum.Parse(typeof(MotorPos), targetPosTb.Text);
+                // Only the target position comes from the UI. The remaining arguments are fixed, and
+                // the run state, direction and sensor values read into the form are never sent back.
+                _driver.SetInjectValve(targetPos, 0, 1, 2, false, false);
+            }
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException || ex is ArgumentException)
+            {
+                MessageBox.Show(ex.Message, "提示信息");
+            }
         }
 
         private async void readLight_Click(object sender, RoutedEventArgs e)
@@ -159,7 +182,14 @@ namespace SolroRel.Maintenance.View
 
         private void writeLight_Click(object sender, RoutedEventArgs e)
         {
-            _driver.SetLight(Convert.ToByte(lightPower.Text));
+            try
+            {
+                _driver.SetLight(Convert.ToByte(lightPower.Text));
+            }
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException || ex is ArgumentException)
+            {
+                MessageBox.Show(ex.Message, "提示信息");
+            }
         }
 
         private void readMotorY_Click(object sender, RoutedEventArgs e)
@@ -258,16 +288,30 @@ namespace SolroRel.Maintenance.View
 
         private void SetMethodConfig_Click(object sender, RoutedEventArgs e)
         {
-            SetMethodConfig();
+            try
+            {
+                SetMethodConfig();
+            }
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException || ex is ArgumentException)
+            {
+                MessageBox.Show(ex.Message, "提示信息");
+            }
 
         }
 
         private void start_Click(object sender, RoutedEventArgs e)
         {
-            // The method configuration is sent before the inject command so the injection runs
-            // with the values shown on screen.
-            SetMethodConfig();
-            Inject();
+            try
+            {
+                // The method configuration is sent before the inject command so the injection runs
+                // with the values shown on screen.
+                SetMethodConfig();
+                Inject();
+            }
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException || ex is ArgumentException)
+            {
+                MessageBox.Show(ex.Message, "提示信息");
+            }
         }
 
 
@@ -359,23 +403,39 @@ namespace SolroRel.Maintenance.View
                 rightRackCb.SelectedIndex = -1;
         }
 
-        private void writeSystemConfig_Click(object sender, RoutedEventArgs e)
+        private async void writeSystemConfig_Click(object sender, RoutedEventArgs e)
         {
-            SystemConfig sysConfig = new SystemConfig();
-            sysConfig.LoopVolume = Convert.ToUInt16(loopVolume.Text);
-            sysConfig.BufferVolume = Convert.ToUInt16(bufferVolume.Text);
-            // RinseVolume and InjectorDuration have no text box on this screen. They are written
-            // back from the values cached by the last read, and are 0 if no read has happened
-            // since the control was created.
-            sysConfig.RinseVolume = rinseVolume;
-            sysConfig.NeedleVolume = Convert.ToUInt16(needleVolume.Text);
-            sysConfig.InjectorVolume = Convert.ToUInt16(injectorVolume.Text);
-            sysConfig.CleanVolume = Convert.ToUInt16(cleanVolume.Text);
-            sysConfig.NeedleHeight = Convert.ToSingle(needleHeight.Text);
-            sysConfig.InjectorDuration = injectorDuration;
-            sysConfig.LoopDelayTime = Convert.ToUInt16(loopDelay.Text);
-            sysConfig.AfterRinseDelayTime = Convert.ToUInt16(rinseDelay.Text);
-            _driver.SetSystemConfig(sysConfig);
+            try
+            {
+                SystemConfig sysConfig = new SystemConfig();
+                sysConfig.LoopVolume = Convert.ToUInt16(loopVolume.Text);
+                sysConfig.BufferVolume = Convert.ToUInt16(bufferVolume.Text);
+                // RinseVolume and InjectorDuration have no text box on this screen. They are written
+                // back from the values cached by the last read. If no read has happened since the
+                // control was created, they are read from the device first.
+                if (!systemConfigRead)
+                {
+                    SystemConfig current = await _driver.GetSystemConfig();
+                    if (current == null)
+                        return;
+                    injectorDuration = current.InjectorDuration;
+                    rinseVolume = current.RinseVolume;
+                    systemConfigRead = true;
+                }
+                sysConfig.RinseVolume = rinseVolume;
+                sysConfig.NeedleVolume = Convert.ToUInt16(needleVolume.Text);
+                sysConfig.InjectorVolume = Convert.ToUInt16(injectorVolume.Text);
+                sysConfig.CleanVolume = Convert.ToUInt16(cleanVolume.Text);
+                sysConfig.NeedleHeight = Convert.ToSingle(needleHeight.Text);
+                sysConfig.InjectorDuration = injectorDuration;
+                sysConfig.LoopDelayTime = Convert.ToUInt16(loopDelay.Text);
+                sysConfig.AfterRinseDelayTime = Convert.ToUInt16(rinseDelay.Text);
+                _driver.SetSystemConfig(sysConfig);
+            }
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException || ex is ArgumentException)
+            {
+                MessageBox.Show(ex.Message, "提示信息");
+            }
         }
 
         private async void readSystemConfig_Click(object sender, RoutedEventArgs e)
@@ -387,6 +447,7 @@ namespace SolroRel.Maintenance.View
             // them.
             injectorDuration = sysConfig.InjectorDuration;
             rinseVolume = sysConfig.RinseVolume;
+            systemConfigRead = true;
             loopVolume.Text = sysConfig.LoopVolume.ToString();
             bufferVolume.Text = sysConfig.BufferVolume.ToString();
             needleVolume.Text = sysConfig.NeedleVolume.ToString();

@@ -62,6 +62,15 @@ namespace SolroRel.Maintenance.View
             }
         }
 
+        /// <summary>
+        /// Used to end the refresh thread.
+        /// </summary>
+        public void StopWorker()
+        {
+            if (_worker.IsBusy)
+                _worker.CancelAsync();
+        }
+
         private void read_Click(object sender, RoutedEventArgs e)
         {
 

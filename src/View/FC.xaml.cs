@@ -335,10 +335,10 @@ namespace SolroRel.Maintenance.View
         /// <param name="e"></param>
         private void VerticalSub_Click(object sender, RoutedEventArgs e)
         {
-            if (_collectorDriver == null) return;
+            if (_collectorDriver == null || !int.TryParse(stepSize.Text, out int step)) return;
             // The step is negated before the axis is chosen, so "up" always decreases the stepped
             // coordinate.
-            var stepY = -System.Convert.ToInt32(stepSize.Text);
+            var stepY = -step;
             if (_fcBusiness.OriginalRackCount <= 2)
                 _collectorDriver.SetMotorST(0, stepY);
             else
@@ -352,8 +352,8 @@ namespace SolroRel.Maintenance.View
         /// <param name="e"></param>
         private void VerticalAdd_Click(object sender, RoutedEventArgs e)
         {
-            if (_collectorDriver == null) return;
-            var stepY = System.Convert.ToInt32(stepSize.Text);
+            if (_collectorDriver == null || !int.TryParse(stepSize.Text, out int step)) return;
+            var stepY = step;
             if (_fcBusiness.OriginalRackCount <= 2)
                 _collectorDriver.SetMotorST(0, stepY);
             else
@@ -367,8 +367,8 @@ namespace SolroRel.Maintenance.View
         /// <param name="e"></param>
         private void HorizontalAdd_Click(object sender, RoutedEventArgs e)
         {
-            if (_collectorDriver == null) return;
-            var stepX = System.Convert.ToInt32(stepSize.Text);
+            if (_collectorDriver == null || !int.TryParse(stepSize.Text, out int step)) return;
+            var stepX = step;
             if (_fcBusiness.OriginalRackCount <= 2)
                 _collectorDriver.SetMotorST(stepX, 0);
             else
@@ -382,8 +382,8 @@ namespace SolroRel.Maintenance.View
         /// <param name="e"></param>
         private void HorizontalSub_Click(object sender, RoutedEventArgs e)
         {
-            if (_collectorDriver == null) return;
-            var stepX = -System.Convert.ToInt32(stepSize.Text);
+            if (_collectorDriver == null || !int.TryParse(stepSize.Text, out int step)) return;
+            var stepX = -step;
             if (_fcBusiness.OriginalRackCount <= 2)
                 _collectorDriver.SetMotorST(stepX, 0);
             else
@@ -682,21 +682,28 @@ namespace SolroRel.Maintenance.View
         /// <param name="e"></param>
         private void Button_Click(object sender, RoutedEventArgs e)
         {
+            if (_collectorDriver == null) return;
             double targetvalue = (double)targetSet.Value;
             Task.Factory.StartNew(() =>
             {
                 double target;
                 _collectorDriver.SetTimeout(5000);
-                if (!_collectorDriver.SetACTargetTemp(targetvalue)) return;
-                // Waits one second before reading the target back, so the box shows the value the
-                // unit reports rather than the value typed in.
-                Thread.Sleep(1000);
-                if (!_collectorDriver.GetACTargetTemp(out target)) return;
-                this.Dispatcher.Invoke(() =>
+                try
                 {
-                    targetSet.Value = target;
-                });
-                _collectorDriver.SetTimeout(2500);
+                    if (!_collectorDriver.SetACTargetTemp(targetvalue)) return;
+                    // Waits one second before reading the target back, so the box shows the value the
+                    // unit reports rather than the value typed in.
+                    Thread.Sleep(1000);
+                    if (!_collectorDriver.GetACTargetTemp(out target)) return;
+                    this.Dispatcher.Invoke(() =>
+                    {
+                        targetSet.Value = target;
+                    });
+                }
+                finally
+                {
+                    _collectorDriver.SetTimeout(2500);
+                }
             });
         }
         /// <summary>
@@ -706,6 +713,7 @@ namespace SolroRel.Maintenance.View
         /// <param name="e"></param>
         private void on_Click(object sender, RoutedEventArgs e)
         {
+            if (_collectorDriver == null) return;
             _collectorDriver.ACSwitch(1);
         }
         /// <summary>
@@ -715,6 +723,7 @@ namespace SolroRel.Maintenance.View
         /// <param name="e"></param>
         private void off_Click(object sender, RoutedEventArgs e)
         {
+            if (_collectorDriver == null) return;
             _collectorDriver.ACSwitch(0);
         }
         /// <summary>
@@ -724,6 +733,7 @@ namespace SolroRel.Maintenance.View
         /// <param name="e"></param>
         private void init_Click(object sender, RoutedEventArgs e)
         {
+            if (_collectorDriver == null) return;
             _collectorDriver.FCDataInit();
         }
 

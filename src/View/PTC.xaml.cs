@@ -97,11 +97,11 @@ namespace SolroRel.Maintenance.View
         }
         /// <summary>
         /// The value is scaled by 1000 before it is sent, for example "12.88" becomes 12880.
-        /// Non-numeric text throws out of the click handler.
+        /// Non-numeric text sends nothing.
         /// </summary>
         private void cond0Button_Click(object sender, RoutedEventArgs e)
         {
-            if (_driver != null && _driver.CondCalibSet(Convert.ToDouble(cond0.Text) * 1000))
+            if (_driver != null && double.TryParse(cond0.Text, out double value) && _driver.CondCalibSet(value * 1000))
             {
                 cond0State.Visibility = Visibility.Visible;
                 LogManager.Enqueue2SystemLog(LogTypeEnum.SYS, string.Format("Conductivity Calibration:  Cond0 = {0}", cond0.Text));
@@ -110,7 +110,7 @@ namespace SolroRel.Maintenance.View
 
         private void cond1Button_Click(object sender, RoutedEventArgs e)
         {
-            if (_driver != null && _driver.CondCalibSet(Convert.ToDouble(cond1.Text) * 1000))
+            if (_driver != null && double.TryParse(cond1.Text, out double value) && _driver.CondCalibSet(value * 1000))
             {
                 cond1State.Visibility = Visibility.Visible;
                 LogManager.Enqueue2SystemLog(LogTypeEnum.SYS,string.Format("Conductivity Calibration:  Cond1 = {0}", cond1.Text));
@@ -119,7 +119,7 @@ namespace SolroRel.Maintenance.View
 
         private void cond2Button_Click(object sender, RoutedEventArgs e)
         {
-            if (_driver != null && _driver.CondCalibSet(Convert.ToDouble(cond2.Text) * 1000))
+            if (_driver != null && double.TryParse(cond2.Text, out double value) && _driver.CondCalibSet(value * 1000))
             {
                 cond2State.Visibility = Visibility.Visible;
                 LogManager.Enqueue2SystemLog(LogTypeEnum.SYS,string.Format("Conductivity Calibration:  Cond2 = {0}", cond2.Text));
@@ -130,7 +130,7 @@ namespace SolroRel.Maintenance.View
         private void cond3Button_Click(object sender, RoutedEventArgs e)
         {
             
-            if (_driver != null && _driver.CondCalibSet(Convert.ToDouble(cond3.Text) * 1000))
+            if (_driver != null && double.TryParse(cond3.Text, out double value) && _driver.CondCalibSet(value * 1000))
             {
                 cond3State.Visibility = Visibility.Visible;
                 LogManager.Enqueue2SystemLog(LogTypeEnum.SYS, string.Format("Conductivity Calibration:  Cond3 = {0}", cond3.Text));
@@ -142,7 +142,7 @@ namespace SolroRel.Maintenance.View
         /// </summary>
         private void ph1Button_Click(object sender, RoutedEventArgs e)
         {
-            if (_driver != null && _driver.PhCalibSet(Convert.ToDouble(ph1.Text)))
+            if (_driver != null && double.TryParse(ph1.Text, out double value) && _driver.PhCalibSet(value))
             {
                 ph1State.Visibility = Visibility.Visible;
                 LogManager.Enqueue2SystemLog(LogTypeEnum.SYS, string.Format("pH Calibration:  pH1 = {0}", ph1.Text));
@@ -151,7 +151,7 @@ namespace SolroRel.Maintenance.View
 
         private void ph2Button_Click(object sender, RoutedEventArgs e)
         {
-            if (_driver != null && _driver.PhCalibSet(Convert.ToDouble(ph2.Text)))
+            if (_driver != null && double.TryParse(ph2.Text, out double value) && _driver.PhCalibSet(value))
             {
                 ph2State.Visibility = Visibility.Visible;
                 LogManager.Enqueue2SystemLog(LogTypeEnum.SYS, string.Format("pH Calibration:  pH2 = {0}", ph2.Text));
@@ -162,7 +162,7 @@ namespace SolroRel.Maintenance.View
 
         private void ph3Button_Click(object sender, RoutedEventArgs e)
         {
-            if (_driver != null && _driver.PhCalibSet(Convert.ToDouble(ph3.Text)))
+            if (_driver != null && double.TryParse(ph3.Text, out double value) && _driver.PhCalibSet(value))
             {
                 ph3State.Visibility = Visibility.Visible;
                 LogManager.Enqueue2SystemLog(LogTypeEnum.SYS, string.Format("pH Calibration: pH3 = {0}", ph3.Text));
@@ -171,7 +171,7 @@ namespace SolroRel.Maintenance.View
 
         private void temp1Button_Click(object sender, RoutedEventArgs e)
         {
-            if (_driver != null && _driver.TempCalibSet(Convert.ToDouble(temp1.Text)))
+            if (_driver != null && double.TryParse(temp1.Text, out double value) && _driver.TempCalibSet(value))
             {
                 temp1State.Visibility = Visibility.Visible;
                 LogManager.Enqueue2SystemLog(LogTypeEnum.SYS, string.Format("Temp Calibration:  temp1 = {0}", temp1.Text));

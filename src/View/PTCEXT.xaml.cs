@@ -108,11 +108,11 @@ namespace SolroRel.Maintenance.View
         }
         /// <summary>
         /// The entered value is multiplied by 1000 before it goes to the board, for example "1.413"
-        /// is sent as 1413. Text that is not a number makes Convert throw in this handler.
+        /// is sent as 1413. Text that is not a number sends nothing.
         /// </summary>
         private void cond0Button_Click(object sender, RoutedEventArgs e)
         {
-            if (_driver != null && _driver.CondCalibSet(Convert.ToDouble(cond0.Text) * 1000))
+            if (_driver != null && double.TryParse(cond0.Text, out double value) && _driver.CondCalibSet(value * 1000))
             {
                 cond0State.Visibility = Visibility.Visible;
                 // The log records the text as typed, not the scaled value sent to the board.
@@ -122,7 +122,7 @@ namespace SolroRel.Maintenance.View
 
         private void cond1Button_Click(object sender, RoutedEventArgs e)
         {
-            if (_driver != null && _driver.CondCalibSet(Convert.ToDouble(cond1.Text) * 1000))
+            if (_driver != null && double.TryParse(cond1.Text, out double value) && _driver.CondCalibSet(value * 1000))
             {
                 cond1State.Visibility = Visibility.Visible;
                 LogManager.Enqueue2SystemLog(LogTypeEnum.SYS, string.Format("Conductivity Calibration:  Cond1 = {0}", cond1.Text));
@@ -131,7 +131,7 @@ namespace SolroRel.Maintenance.View
 
         private void cond2Button_Click(object sender, RoutedEventArgs e)
         {
-            if (_driver != null && _driver.CondCalibSet(Convert.ToDouble(cond2.Text) * 1000))
+            if (_driver != null && double.TryParse(cond2.Text, out double value) && _driver.CondCalibSet(value * 1000))
             {
                 cond2State.Visibility = Visibility.Visible;
                 LogManager.Enqueue2SystemLog(LogTypeEnum.SYS, string.Format("Conductivity Calibration:  Cond2 = {0}", cond2.Text));
@@ -141,7 +141,7 @@ namespace SolroRel.Maintenance.View
         private void cond3Button_Click(object sender, RoutedEventArgs e)
         {
             
-            if (_driver != null && _driver.CondCalibSet(Convert.ToDouble(cond3.Text) * 1000))
+            if (_driver != null && double.TryParse(cond3.Text, out double value) && _driver.CondCalibSet(value * 1000))
             {
                 cond3State.Visibility = Visibility.Visible;
                 LogManager.Enqueue2SystemLog(LogTypeEnum.SYS, string.Format("Conductivity Calibration:  Cond3 = {0}", cond3.Text));
@@ -153,7 +153,7 @@ namespace SolroRel.Maintenance.View
         /// </summary>
         private void ph1Button_Click(object sender, RoutedEventArgs e)
         {
-            if (_driver != null && _driver.PhCalibSet(Convert.ToDouble(ph1.Text)))
+            if (_driver != null && double.TryParse(ph1.Text, out double value) && _driver.PhCalibSet(value))
             {
                 ph1State.Visibility = Visibility.Visible;
                 LogManager.Enqueue2SystemLog(LogTypeEnum.SYS, string.Format("pH Calibration:  pH1 = {0}", ph1.Text));
@@ -162,7 +162,7 @@ namespace SolroRel.Maintenance.View
 
         private void ph2Button_Click(object sender, RoutedEventArgs e)
         {
-            if (_driver != null && _driver.PhCalibSet(Convert.ToDouble(ph2.Text)))
+            if (_driver != null && double.TryParse(ph2.Text, out double value) && _driver.PhCalibSet(value))
             {
                 ph2State.Visibility = Visibility.Visible;
                 LogManager.Enqueue2SystemLog(LogTypeEnum.SYS, string.Format("pH Calibration:  pH2 = {0}", ph2.Text));
@@ -171,7 +171,7 @@ namespace SolroRel.Maintenance.View
 
         private void ph3Button_Click(object sender, RoutedEventArgs e)
         {
-            if (_driver != null && _driver.PhCalibSet(Convert.ToDouble(ph3.Text)))
+            if (_driver != null && double.TryParse(ph3.Text, out double value) && _driver.PhCalibSet(value))
             {
                 ph3State.Visibility = Visibility.Visible;
                 LogManager.Enqueue2SystemLog(LogTypeEnum.SYS, string.Format("pH Calibration: pH3 = {0}", ph3.Text));
@@ -182,7 +182,7 @@ namespace SolroRel.Maintenance.View
         {
             // The OK label is only ever made visible and never hidden again, so it marks any
             // earlier success.
-            if (_driver != null && _driver.TempCalibSet(Convert.ToDouble(temp1.Text)))
+            if (_driver != null && double.TryParse(temp1.Text, out double value) && _driver.TempCalibSet(value))
             {
                 temp1State.Visibility = Visibility.Visible;
                 LogManager.Enqueue2SystemLog(LogTypeEnum.SYS, string.Format("Temp Calibration:  temp1 = {0}", temp1.Text));

@@ -19,6 +19,7 @@ namespace SolroRel.SystemProperties.View
         private SolroRel.Maintenance.View.PTC ptc1;
         private SolroRel.Maintenance.View.PTCEXT ptc2;
         private SolroRel.Maintenance.View.FC fc1;
+        private SolroRel.Maintenance.View.Dete dete1;
         private SolroRel.Maintenance.View.Pump pump1;
         /// <summary>
         /// Only the tabs that own a polling thread or worker are kept in fields, so closing can
@@ -30,6 +31,7 @@ namespace SolroRel.SystemProperties.View
             // guarded.
             if (this.ptc1 != null) this.ptc1.StopUpdateThread();
             if (this.fc1 != null) this.fc1.StopWorker();
+            if (this.dete1 != null) this.dete1.StopWorker();
             if (this.pump1 != null) this.pump1.StopUpdateThread();
             if (this.ptc2 != null) this.ptc2.StopUpdateThread();
         }
@@ -51,7 +53,10 @@ namespace SolroRel.SystemProperties.View
                 // The detector tab depends on the device type: an ISIDef device gets the DF1 page,
                 // and any other device gets the DAD page.
                 if (busDic[BusinessRoleEnum.DETECTOR].Device is ISIDef.ISIDef)
-                    this.tabControl.Items.Add(new TabItem() { Header = "ISI Unique DF1", Content = new Maintenance.View.Dete() });
+                {
+                    this.dete1 = new Maintenance.View.Dete();
+                    this.tabControl.Items.Add(new TabItem() { Header = "ISI Unique DF1", Content = dete1 });
+                }
                 else
                     this.tabControl.Items.Add(new TabItem() { Header = "DAD Detector", Content = new Maintenance.View.DADDete() });
             }
