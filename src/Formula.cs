@@ -116,8 +116,7 @@ namespace SolroRel.Maintenance
                 retValue = retValue + listD[i] * Math.Pow(value, i);
             }
             // Rounds to 3 decimals through a culture-dependent string round-trip.
-            double retValue1 = Convert.ToDouble(string.Format("{0:F3}", retValue));
-            return retValue1;
+            return Convert.ToDouble(string.Format("{0:F3}", retValue));
         }
         /// <summary>
         /// 从公式中提取无符号系数
@@ -131,12 +130,10 @@ namespace SolroRel.Maintenance
             // -0.5, 3. The order follows the string, so only the lowest-power-first form matches
             // the index order that GetValueByFormula expects.
             string regexRuleStr = @"(\+|\-)?\d+(\.\d+)?";
-            MatchCollection match = Regex.Matches(formulaStr, regexRuleStr);
-            int i = 0;
-            foreach (Match match1 in match)
+            MatchCollection matches = Regex.Matches(formulaStr, regexRuleStr);
+            foreach (Match match in matches)
             {
-                listR.Add(Convert.ToDouble(match1.Value));
-                i++;
+                listR.Add(Convert.ToDouble(match.Value));
             }
             return listR;
         }
@@ -154,19 +151,19 @@ namespace SolroRel.Maintenance
 
             // Builds the normal equations of least squares. Row j, column i holds Σx^(i+j), and
             // the last column holds Σx^j·y.
-            int cemLine = dimension + 1;
-            double[,] Guass = new double[cemLine, cemLine + 1];
-            for (int j = 0; j < cemLine; j++)
+            int equationCount = dimension + 1;
+            double[,] gauss = new double[equationCount, equationCount + 1];
+            for (int j = 0; j < equationCount; j++)
             {
                 // When isIntercept is set, column 0 is left at zero and elimination skips it, so
                 // the constant term stays 0.
-                for (int i = isIntercept ? 1 : 0; i < cemLine; i++)
+                for (int i = isIntercept ? 1 : 0; i < equationCount; i++)
                 {
-                    Guass[j, i] = SumArr(arrX, i + j, length);
+                    gauss[j, i] = SumArr(arrX, i + j, length);
                 }
-                Guass[j, cemLine] = SumArr(arrX, j, arrY, 1, length);
+                gauss[j, equationCount] = SumArr(arrX, j, arrY, 1, length);
             }
-            return ComputGauss(Guass, cemLine, isIntercept);
+            return ComputeGauss(gauss, equationCount, isIntercept);
         }
         private static double SumArr(double[] arr, int n, int length)
         {
@@ -194,7 +191,7 @@ namespace SolroRel.Maintenance
         /// Gaussian elimination with partial pivoting on an n×(n+1) augmented matrix, followed by
         /// back substitution.
         /// </summary>
-        private static double[] ComputGauss(double[,] Guass, int n, bool isIntercept)
+        private static double[] ComputeGauss(double[,] gauss, int n, bool isIntercept)
         {
             int i, j, k, l;
             double d;
@@ -206,9 +203,9 @@ namespace SolroRel.Maintenance
                 k = j;
                 for (i = j; i < n; i++)
                 {
-                    if (Math.Abs(Guass[i, j]) > max)
+                    if (Math.Abs(gauss[i, j]) > max)
                     {
-                        max = Math.Abs(Guass[i, j]);
+                        max = Math.Abs(gauss[i, j]);
                         k = i;
                     }
                 }
@@ -216,9 +213,9 @@ namespace SolroRel.Maintenance
                 {
                     for (l = j; l < n + 1; l++)
                     {
-                        d = Guass[j, l];
-                        Guass[j, l] = Guass[k, l];
-                        Guass[k, l] = d;
+                        d = gauss[j, l];
+                        gauss[j, l] = gauss[k, l];
+                        gauss[k, l] = d;
                     }
                 }
                 // A zero pivot column means the system is singular, and the result is all zeros.
@@ -228,22 +225,22 @@ namespace SolroRel.Maintenance
                 }
                 for (i = j + 1; i < n; i++)
                 {
-                    d = Guass[i, j];
+                    d = gauss[i, j];
                     for (l = j; l < n + 1; l++)
                     {
-                        Guass[i, l] = Guass[i, l] - (Guass[j, l] * d) / Guass[j, j];
+                        gauss[i, l] = gauss[i, l] - (gauss[j, l] * d) / gauss[j, j];
                     }
                 }
             }
-            // With isIntercept set, row 0 (Guass[0,0]=0) is not solved, so the constant stays 0.
+            // With isIntercept set, row 0 (gauss[0,0]=0) is not solved, so the constant stays 0.
             for (i = n - 1; i >= (isIntercept ? 1 : 0); i--)
             {
                 d = 0;
                 for (j = i + 1; j < n; j++)
                 {
-                    d = d + Guass[i, j] * arr[j];
+                    d = d + gauss[i, j] * arr[j];
                 }
-                arr[i] = (Guass[i, n] - d) / Guass[i, i];
+                arr[i] = (gauss[i, n] - d) / gauss[i, i];
                 if (double.IsInfinity(arr[i]))
                     arr[i] = 0;
             }
@@ -264,7 +261,7 @@ namespace SolroRel.Maintenance
                 return new Point[] { new Point(stx, (int)(cy + dy)), new Point(stx, (int)(cy - dy)) };
             }
             //直线方程y=ax+b  
-            double a = (double)(edy - sty) / (double)(edx - stx);
+            double a = (double)(edy - sty) / (edx - stx);
             double b = edy - a * edx;
             double result1, result2;
             double ys1, ys2;
@@ -298,13 +295,13 @@ namespace SolroRel.Maintenance
             }
         }
 
-        #region Calculate the cross yellov table line by the line start end point
+        #region Calculate the crossings of an ellipse and a line from the line start and end points
 
         /// <summary>
-        /// Calculate the cross yellov table line by the line start end point
+        /// Calculate the crossings of an ellipse and a line from the line start and end points
         /// </summary>
-        /// <param name="h">elipse x</param>
-        /// <param name="k">elipse y</param>
+        /// <param name="h">ellipse centre x</param>
+        /// <param name="k">ellipse centre y</param>
         /// <param name="a">long radius</param>
         /// <param name="b">short radius</param>
         /// <param name="px1">the line start x</param>
