@@ -85,12 +85,12 @@ namespace SolroRel.Maintenance.View
             // Enum.Parse throws on text that is not an enum member name or number. The click
             // handlers that call this report it.
             InjectAction action = (InjectAction)Enum.Parse(typeof(InjectAction), actionTb.Text);
-            Procedure procedureA = (Procedure)Enum.Parse(typeof(Procedure), procedure.Text);
+            Procedure procedureValue = (Procedure)Enum.Parse(typeof(Procedure), procedure.Text);
             _driver.SetInject(new InjectItem()
             {
                 Action = action,
                 TubeNo = StrName2Byte(tubeNoTb.Text),
-                Procedure = procedureA
+                Procedure = procedureValue
             });
         }
         
@@ -231,15 +231,15 @@ namespace SolroRel.Maintenance.View
         {
             MethodConfigItem t = new MethodConfigItem();
 
-            t.InjectionMode = (InjectionMode)Enum.Parse(typeof(InjectionMode), injectModeCB.Text.ToString());
+            t.InjectionMode = (InjectionMode)Enum.Parse(typeof(InjectionMode), injectModeCB.Text);
             t.InjectionVolume = Convert.ToSingle(injectVolumeTB.Text);
             t.CarrierFluidPosition = StrName2Byte(carrierPosTB.Text);
             t.RinseVolume = Convert.ToUInt16(rinseVolumeTB.Text);
             // IsChecked.Value throws if the check box is ever in the indeterminate (null) state.
             t.CutFromAir = cutFromAirCB.IsChecked.Value;
             t.SkipEmpty = emptyPosTB.IsChecked.Value;
-            t.InjectionPumpSpeed = (InjectionPumpSpeed)Enum.Parse(typeof(InjectionPumpSpeed), injectPumpSpeedCB.Text.ToString());
-            t.WashMode = (WashType)Enum.Parse(typeof(WashType), washTypeCB.Text.ToString());
+            t.InjectionPumpSpeed = (InjectionPumpSpeed)Enum.Parse(typeof(InjectionPumpSpeed), injectPumpSpeedCB.Text);
+            t.WashMode = (WashType)Enum.Parse(typeof(WashType), washTypeCB.Text);
             t.WashTimes = Convert.ToByte(washTimesTB2.Text);
             t.NeedleHeight = Convert.ToSingle(needHeightTB.Text);
             t.LoopOfflineTime = Convert.ToUInt16(offlineSecond.Text);
@@ -267,7 +267,7 @@ namespace SolroRel.Maintenance.View
         {
             // This inverts Byte2StrName: "P2-A-3" gives 128 + 0*9 + (3-1) = 130.
             byte b = 0;
-            string[] s = name.ToString().Split('-');
+            string[] s = name.Split('-');
             // Text without three dash-separated parts maps to 0xff instead of a position.
             if (s.Length < 3)
             {

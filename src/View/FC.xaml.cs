@@ -29,7 +29,7 @@ namespace SolroRel.Maintenance.View
         private TubeViewModel _tubeViewModel;
         private ISIFC.ISIFC _collectorDriver = null;
         private ISIFcBusiness _fcBusiness = null;
-        private BackgroundWorker _worker = new BackgroundWorker(); //for refresh tubeloaction.
+        private BackgroundWorker _worker = new BackgroundWorker(); //for refresh tube location.
         private OnOffStateEnum _previousState = OnOffStateEnum.Off;
         public String SelectTubeIndex = String.Empty;
         private Dictionary<int, RackTypeEnum> _rackTypes = new Dictionary<int, RackTypeEnum>();
@@ -738,7 +738,7 @@ namespace SolroRel.Maintenance.View
         }
 
         /// <summary>
-        /// Deleagate rack setter.
+        /// Delegate rack setter.
         /// </summary>
         /// <param name="row"></param>
         /// <param name="column"></param>

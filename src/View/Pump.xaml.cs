@@ -139,16 +139,16 @@ namespace SolroRel.Maintenance.View
 
         private void addClick(object sender, RoutedEventArgs e)
         {
-            AdjustValueList item = this.DataContext as AdjustValueList;
+            AdjustValueList list = this.DataContext as AdjustValueList;
 
-            item.AppendItem();
+            list.AppendItem();
         }
 
         private void deleteClick(object sender, RoutedEventArgs e)
         {
-            AdjustValueList item = this.DataContext as AdjustValueList;
+            AdjustValueList list = this.DataContext as AdjustValueList;
 
-            item.RemoveItem();
+            list.RemoveItem();
         }
 
         /// <summary>
@@ -198,11 +198,11 @@ namespace SolroRel.Maintenance.View
             double r2 = 0;
             // The returned text is what setClick later parses, so its number layout decides which
             // coefficient each value lands in.
-            string inputX = Formula.CalculateFormula(dActuals, dStandards, nCount, (int)dimensionUpDown.Value.Value, interceptCB.IsChecked.Value, ref r2);
+            string formula = Formula.CalculateFormula(dActuals, dStandards, nCount, (int)dimensionUpDown.Value.Value, interceptCB.IsChecked.Value, ref r2);
 
             textR2.Text = r2.ToString("0.0000");
-            famulateTB.Text = "y = " + inputX;
-            _formulaStr = inputX;
+            famulateTB.Text = "y = " + formula;
+            _formulaStr = formula;
             
         }
 

@@ -43,7 +43,7 @@ namespace SolroRel.Maintenance.ViewModel
     {
         private int _id = 0;
         private double _standard = 0;
-        private double _inial = 0;
+        private double _initial = 0;
         public ValueItem()
         {
  
@@ -63,8 +63,8 @@ namespace SolroRel.Maintenance.ViewModel
 
         public double InitialValue
         {
-            get { return _inial; }
-            set { _inial = value; NotifyChanged("InitialValue"); }
+            get { return _initial; }
+            set { _initial = value; NotifyChanged("InitialValue"); }
         }
 
     }
